@@ -81,6 +81,7 @@ public class LevelManager : MonoBehaviour
     public void onGameReStarted()
     {
         resetGame();
+        mCameraZoomInOutController.resetCamera();
         Time.timeScale = 1;
         currentScore = 0;
         hasUsedRewardedVideo = false;
@@ -98,6 +99,7 @@ public class LevelManager : MonoBehaviour
         // button. This limits each run to one continue.
         mCarSpawnController.getCarController().resetCarFromGameover();
         mCarSpawnController.focusCameraOnCar();
+        mCameraZoomInOutController.resetCamera();
         Debug.Log("Game resumed by playing video");
     }
 
@@ -213,6 +215,7 @@ public class LevelManager : MonoBehaviour
     public void onCollidedWithObstracle()
     {
         onGameOver();
+        mCameraZoomInOutController.zoomOutCamera();
         // Game over is processed first, and then the camera is pointed at the car where the crash
         // happened.
         mCarSpawnController.focusCameraOnCar();

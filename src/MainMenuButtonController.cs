@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 public class MainMenuButtonController : MonoBehaviour
 {
@@ -13,6 +14,18 @@ public class MainMenuButtonController : MonoBehaviour
 
     }
 
+
+    public void onPlayButtonClicked()
+    {
+        mButtonAudioSource.Play();
+        SceneManager.LoadScene(1);
+    }
+
+    public void onVehicleSelectButtonClicked()
+    {
+        mButtonAudioSource.Play();
+        SceneManager.LoadScene(2);
+    }
 
     public void onLeaderboardButtonClicked()
     {
