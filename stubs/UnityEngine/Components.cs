@@ -42,8 +42,6 @@ namespace UnityEngine
         {
             positions = newPositions.Take(positionCount).ToArray();
         }
-
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class MeshRenderer : Renderer { }
@@ -111,7 +109,6 @@ namespace UnityEngine
         [NonSerialized] private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         public void SetBool(string parameterName, bool value) => bools[parameterName] = value;
-        public bool GetBool(string parameterName) => bools.TryGetValue(parameterName, out bool value) && value;
 
         public void Play(string stateName)
         {
