@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Advertisements;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static class Player
 {

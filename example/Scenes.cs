@@ -1,7 +1,6 @@
 // The host's part that a Unity project keeps in its scenes and prefabs: the objects of the main
 // menu (0), the game (1) and the vehicle screen (2) with the game's components wired as the editor
 // would, and prefabs with blank placeholder art.
-using System;
 using System.Collections.Generic;
 using Advertisements;
 using UnityEngine;

@@ -70,6 +70,8 @@ public class RoadController : MonoBehaviour
         mSegment.transform.localScale = mPathStateInfo.getScale();
         mRoadSegments.Add(mSegment);
 
+        // One roll picks what the segment carries; the first one's roll passes every share, so it
+        // carries nothing.
         bool isFirstSegment = meshRenderCount == 0;
         float roll = isFirstSegment ? 2 : Random.value;
         bool doRenderObstracle = roll < obstracleShare;
