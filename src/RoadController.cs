@@ -19,11 +19,9 @@ public class RoadController : MonoBehaviour
     private LevelManager mLevelManager;
     private CarSpawnController mCarSpawnController;
     private List<GameObject> mRoadSegments = new List<GameObject>();
-    // Each segment's top path in world space, in road order.
+    // Each segment's top path in world space, in road order; its count numbers the segments.
     private List<Vector2[]> mRoadPaths = new List<Vector2[]>();
     private int carSegmentIndex = 0;
-    private Vector3 roadEndPoint = Vector3.zero;
-    private int meshRenderCount = 0;
 
     void Start()
     {
@@ -72,7 +70,7 @@ public class RoadController : MonoBehaviour
 
         // One roll picks what the segment carries; the first one's roll passes every share, so it
         // carries nothing.
-        bool isFirstSegment = meshRenderCount == 0;
+        bool isFirstSegment = mRoadPaths.Count == 0;
         float roll = isFirstSegment ? 2 : Random.value;
         bool doRenderObstracle = roll < obstracleShare;
         bool doRenderBoost = !doRenderObstracle && roll < obstracleShare + boostShare;
@@ -89,28 +87,32 @@ public class RoadController : MonoBehaviour
         Transform mColliderTransform = mMeshShapeController.mTopColliderCreatorScript.transform;
         Vector2[] pointsTop = mMeshShapeController.mTopColliderCreatorScript.getColliderPoints();
         Vector2[] pointsBottom = mMeshShapeController.mBottomGroundColliderCreatorScript.getColliderPoints();
-        mSegment.transform.position += roadEndPoint - mColliderTransform.TransformPoint(pointsTop[0]);
-        roadEndPoint = mColliderTransform.TransformPoint(pointsTop[pointsTop.Length - 1]);
+        // The road starts at the origin; each segment where the one before ends.
+        Vector2 roadEndPoint = Vector2.zero;
+        if (!isFirstSegment)
+        {
+            Vector2[] lastPath = mRoadPaths[mRoadPaths.Count - 1];
+            roadEndPoint = lastPath[lastPath.Length - 1];
+        }
+        mSegment.transform.position += (Vector3)roadEndPoint - mColliderTransform.TransformPoint(pointsTop[0]);
         Vector2[] worldPath = new Vector2[pointsTop.Length];
         for (int i = 0; i < pointsTop.Length; i++)
         {
             worldPath[i] = mColliderTransform.TransformPoint(pointsTop[i]);
         }
         mRoadPaths.Add(worldPath);
-
-        meshRenderCount++;
-        mSegment.GetComponent<MeshRecycler>().setMeshIndex(meshRenderCount);
+        mSegment.GetComponent<MeshRecycler>().setMeshIndex(mRoadPaths.Count);
 
         if (isFirstSegment)
         {
-            mLevelManager.hasPathInstantiated(mColliderTransform.TransformPoint(pointsTop[0]));
+            mLevelManager.hasPathInstantiated(worldPath[0]);
         }
         mCarSpawnController.getCarController().addElementsToArray(pointsTop, pointsBottom, mColliderTransform);
     }
 
     public int getmeshRenderCount()
     {
-        return meshRenderCount;
+        return mRoadPaths.Count;
     }
 
     /// <summary>
@@ -129,8 +131,6 @@ public class RoadController : MonoBehaviour
         mRoadPaths.Clear();
         carSegmentIndex = 0;
         mLevelData.resetLevelData();
-        roadEndPoint = Vector3.zero;
-        meshRenderCount = 0;
         renderRoadSegment();
     }
 }
