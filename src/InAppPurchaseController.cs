@@ -93,6 +93,10 @@ public class InAppPurchaseController : MonoBehaviour, IStoreListener
         {
             PlayerPrefs.SetInt(GameManager.instance.UNLOCK_ALL_VEHICLES_PURCHASED, 1);
             Debug.Log("Unlock all vehicles purchased");
+            // The purchase is started from the vehicle screen, so that screen shows it at once.
+            LeveSelectController levelSelect = FindObjectOfType<LeveSelectController>();
+            if (levelSelect != null)
+                levelSelect.refreshButtonState();
         }
         else
         {

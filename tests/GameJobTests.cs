@@ -288,11 +288,19 @@ namespace Game.Tests
             Crash();
             Assert.Equal(1, Advertisement.shownCount);
             UnityPurchasing.CompletePurchaseForTest(InAppPurchaseController.REMOVE_ADS_PRODUCT_ID);
-            UnityPurchasing.CompletePurchaseForTest(InAppPurchaseController.UNLOCK_ALL_VEHICLES_PRODUCT_ID);
-            Assert.True(Manager.hasUnlockedAllVehicles());
             Player.Run("restart");
             Crash();
             Assert.Equal(1, Advertisement.shownCount);
+            // Unlock-all, accepted while the vehicle screen shows a locked vehicle, shows at once.
+            Player.Run("home");
+            Player.Run("vehicles");
+            Player.Run("next");
+            LeveSelectController select = Find<LeveSelectController>();
+            Assert.True(select.mUnlockButtonGameobject.activeSelf);
+            UnityPurchasing.CompletePurchaseForTest(InAppPurchaseController.UNLOCK_ALL_VEHICLES_PRODUCT_ID);
+            Assert.True(Manager.hasUnlockedAllVehicles());
+            Assert.False(select.mUnlockButtonGameobject.activeSelf);
+            Assert.True(select.mOkButtonGameobject.activeSelf);
         }
 
         [Fact]

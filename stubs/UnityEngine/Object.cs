@@ -36,6 +36,15 @@ namespace UnityEngine
             GameObject go = target is Component c ? c.gameObject : (GameObject)target;
             go.transform.root.gameObject.keepOnLoad = true;
         }
+
+        /// <summary>The first live script of that type on an active object of the loaded scenes, or null.</summary>
+        public static T FindObjectOfType<T>() where T : Component
+        {
+            foreach (T found in EngineHost.FindAll<T>())
+                if (found.gameObject.activeInHierarchy)
+                    return found;
+            return null;
+        }
     }
 
     public sealed class GameObject : Object
