@@ -92,8 +92,9 @@ public class MeshRenderScript : MonoBehaviour
         int[] triangles = tr.Triangulate();
 
 
-        // Vertices go before triangles, because Unity checks triangle indices against the current
-        // vertex array.
+        // The mesh is cleared first and vertices go before triangles, because Unity checks triangle
+        // indices against the current vertex array, and a redraw may have fewer points.
+        mMesh.Clear();
         mMesh.vertices = vertices;
         mMesh.triangles = triangles;
         mMesh.uv = uv;

@@ -63,6 +63,13 @@ namespace UnityEngine
             set => meshVertices = (Vector3[])value.Clone();
         }
 
+        public void Clear()
+        {
+            meshVertices = new Vector3[0];
+            triangles = null;
+            uv = null;
+        }
+
         public Bounds bounds
         {
             get
