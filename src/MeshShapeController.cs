@@ -312,9 +312,9 @@ public class MeshShapeController : MonoBehaviour
         arrPoints.Add(p);
 
         int i = 1;
-        // Walks left one path segment at a time until half the width is used. If the path runs out
-        // first, leftDist stops growing and this loop never exits.
-        while (leftDist < obstracleBackgroundWidth * 0.5f)
+        // Walks left one path segment at a time until half the width is used, or to the path's
+        // first point if the path runs out first.
+        while (leftDist < obstracleBackgroundWidth * 0.5f && (midPoint - i) >= 0)
         {
             if ((midPoint - i) >= 0)
             {
@@ -333,10 +333,6 @@ public class MeshShapeController : MonoBehaviour
                 }
                 else
                 {
-                    // The segment is halved before the lerp fraction is computed, so on this side
-                    // the end point is placed using twice the remaining fraction; the right side
-                    // does not do this.
-                    dist *= 0.5f;
                     float lerpValueLeft = (obstracleBackgroundWidth * 0.5f - leftDist) / dist;
                     // Sets leftDist to exactly half the width, which ends the loop and puts the
                     // end point's offset at 0.
@@ -352,9 +348,8 @@ public class MeshShapeController : MonoBehaviour
             i += 1;
         }
         i = 1;
-        // Same walk toward the end of the path. If the path is too short, rightDist stops growing
-        // and this loop never exits.
-        while (rightDist < obstracleBackgroundWidth * 0.5f)
+        // Same walk toward the end of the path, stopping at its last point if the path is too short.
+        while (rightDist < obstracleBackgroundWidth * 0.5f && (midPoint + i) < pathPoints.Length)
         {
             if ((midPoint + i) < pathPoints.Length)
             {
@@ -456,9 +451,8 @@ public class MeshShapeController : MonoBehaviour
 
     private void renderRoadObjectsOnPath(PositionInfo[] mPositionInfo)
     {
-        // One prefab is picked per call and used for every position in the batch. Random.value can
-        // return 1, which would give an index equal to Length.
-        int randomIdx = (int)(mPrefabRoadObjects.Length * UnityEngine.Random.value);
+        // One prefab is picked per call and used for every position in the batch.
+        int randomIdx = UnityEngine.Random.Range(0, mPrefabRoadObjects.Length);
         foreach (PositionInfo mPosInfo in mPositionInfo)
         {
             GameObject tPrefabObj = Instantiate(mPrefabRoadObjects[randomIdx], mBGObjectTransform, false);
@@ -507,14 +501,14 @@ public class MeshShapeController : MonoBehaviour
             {
 
             }
-            if (tempIndex == 0)
-            {
-                currDistance = minimumDistance;
-            }
             // The overshoot past the target is measured back from points[startIndex + 1], so the
             // lerp runs from the far point toward the near one.
             float lerpValue = (index - currDistance) / Vector2.Distance(points[startIndex], points[startIndex + 1]);
             Vector2 newPoint = Vector2.Lerp(points[startIndex + 1], points[startIndex], lerpValue);
+            if (tempIndex == 0)
+            {
+                currDistance = minimumDistance;
+            }
             Vector2 perpendicular = points[startIndex + 1] - points[startIndex];
             Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * perpendicular.normalized;
             float angleFromUp = Vector2.SignedAngle(Vector3.up, perDir);

@@ -82,6 +82,15 @@ namespace Game.Tests
             }
             Assert.True(Vector3.Distance(TopPoint(road[0], -1), TopPoint(road[1], 0)) < 1e-4f, "segments join");
             Assert.True(Vector3.Distance(TopPoint(road[0], 0) + Vector3.up * Car.carDistanceFromGround, Car.transform.position) < 1e-4f);
+
+            // An obstacle band wider than a whole piece ends at the piece's ends, and the road goes on.
+            foreach (GameObject prefab in Find<LevelData>().getPrefabArray())
+                prefab.GetComponent<MeshShapeController>().obstracleBackgroundWidth = 50;
+            int built = Find<RoadController>().getmeshRenderCount();
+            EngineHost.RunFrame();
+            Assert.Equal(built + 1, Find<RoadController>().getmeshRenderCount());
+            Transform bands = EngineHost.FindAll<MeshShapeController>().Last().mObstracleBGTransform;
+            Assert.Single(EngineHost.FindAll<MeshBorderRenderer>(), band => band.transform.parent == bands);
         }
 
         [Fact]
