@@ -167,8 +167,8 @@ public class CarController : MonoBehaviour
         else
         {
             // Whole segments may be used up within one frame; any leftover time carries over into
-            // the next segment.
-            while (time > timeToTravesePath) // continue to move path if time is left.
+            // the next segment. At the end of the points so far the car waits for more.
+            while (time > timeToTravesePath && (currentIndex + 2) < points.Count) // continue to move path if time and path are left.
             {
                 time = time - timeToTravesePath; // remove current path time from total time.
                 // Both lists drop their leading point together so an index means the same spot on
@@ -385,10 +385,9 @@ public class CarController : MonoBehaviour
     {
         targetVelocity = speed;
 
-        // Stopping by name does not stop coroutines started from an IEnumerator, so earlier reset
-        // timers can keep running.
+        // Started by name, so that stopping it by name ends an earlier reset timer.
         StopCoroutine("resetSpeedToNormal");
-        StartCoroutine(resetSpeedToNormal(resetAfterSec));
+        StartCoroutine("resetSpeedToNormal", resetAfterSec);
 
         Debug.Log("increase speed to " + speed);
     }
@@ -405,7 +404,7 @@ public class CarController : MonoBehaviour
         {
             // Boost particles stop 5 s after the speed resets, and the state returns to NORMAL 3 s
             // after that.
-            StartCoroutine(stopBoostEffect(5));
+            StartCoroutine("stopBoostEffect", 5f);
         }
     }
 
@@ -416,7 +415,7 @@ public class CarController : MonoBehaviour
 
         if (mCurrentCarState == CARSTATE.BOOST) // wait until state is changed to normal;
         {
-            StartCoroutine(changeStateToNormalAfterInterval(3));
+            StartCoroutine("changeStateToNormalAfterInterval", 3f);
         }
     }
 
@@ -431,8 +430,11 @@ public class CarController : MonoBehaviour
         // Add boost circle
         addParticleSystemForSec(mBoostCirclePrefab, 6);
 
-        // Boost speed lasts 3 s and the whole boost state about 11 s in total.
+        // Boost speed lasts 3 s and the whole boost state about 11 s in total, counted from the
+        // latest boost: an earlier boost's timers are stopped.
         StopCoroutine("resetSpeedToNormal");
+        StopCoroutine("stopBoostEffect");
+        StopCoroutine("changeStateToNormalAfterInterval");
         mCurrentCarState = CARSTATE.BOOST;
         targetVelocity = velocityBoosted;
 
@@ -442,7 +444,7 @@ public class CarController : MonoBehaviour
             mBoostParticleSystem.Play();
         }
 
-        StartCoroutine(resetSpeedToNormal(3));
+        StartCoroutine("resetSpeedToNormal", 3f);
         Debug.Log("Show boost");
     }
 

@@ -104,6 +104,17 @@ namespace Game.Tests
             Assert.Equal(1f, Car.transform.position.y, 3);
             int expected = (int)(Car.getDistanceCoveredByCar() * 0.5f);
             Assert.InRange(int.Parse(Score.mScoreText.text), Math.Max(1, expected - 1), expected);
+
+            // Frames slow enough to pass the end of the road built so far: the car waits there, with
+            // no error, and drives on.
+            float frameTime = EngineHost.FrameTime;
+            EngineHost.FrameTime = 5;
+            string log = Player.Run("status");
+            EngineHost.FrameTime = frameTime;
+            Assert.DoesNotContain("Error", log);
+            float distance = Car.getDistanceCoveredByCar();
+            Player.Run("wait 0.5");
+            Assert.True(Car.getDistanceCoveredByCar() > distance + 5);
         }
 
         [Fact]
@@ -158,6 +169,21 @@ namespace Game.Tests
             Car.showBoostEffect();
             Assert.True(RunUntil(() => Car.getDistanceCoveredByCar() > crashDistance + 5));
             Assert.Equal(GameManager.STATE.RUNNING, Manager.mCurrentGameState);
+
+            // A boost while an earlier one's timers run counts from its own start: a second one within
+            // the first one's 3 s keeps the boosted speed for 3 s of its own, and a third, after the
+            // second's speed is over, keeps the boost state for 11 s of its own.
+            OpenGame(1);
+            Player.Run("start");
+            Car.showBoostEffect();
+            Player.Run("wait 2.5");
+            Car.showBoostEffect();
+            Player.Run("wait 2.8");
+            Assert.True(Car.getCarVelocity() > Car.velocityNormal + 1);
+            Player.Run("wait 1");
+            Car.showBoostEffect();
+            Player.Run("wait 7.5");
+            Assert.Equal(CarController.CARSTATE.BOOST, Car.getCurrentCarState());
         }
 
         [Fact]

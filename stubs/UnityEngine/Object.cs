@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -144,9 +145,18 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
         [NonSerialized] internal readonly List<Coroutine> routines = new List<Coroutine>();
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
+
+        /// <summary>Starts the script's coroutine method of that name with one argument.</summary>
+        public Coroutine StartCoroutine(string methodName, object value)
         {
-            Coroutine coroutine = new Coroutine(routine);
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return Begin((IEnumerator)method.Invoke(this, new[] { value }), methodName);
+        }
+
+        private Coroutine Begin(IEnumerator routine, string methodName)
+        {
+            Coroutine coroutine = new Coroutine(routine) { methodName = methodName };
             routines.Add(coroutine);
             // Runs at once up to its first yield, as in the engine.
             coroutine.Step(this);
@@ -155,14 +165,15 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName)
         {
-            // As in the engine, a name stops only coroutines started by that name; this stand-in
-            // starts them only from an IEnumerator, so there is none to stop.
+            // As in the engine, a name stops only coroutines started by that name.
+            routines.RemoveAll(routine => routine.methodName == methodName);
         }
     }
 
     public sealed class Coroutine
     {
         private readonly IEnumerator routine;
+        internal string methodName;
         internal int frame;
         internal float resumeAt;
 
