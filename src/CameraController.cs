@@ -18,7 +18,7 @@ public class CameraController : MonoBehaviour
 
     public float smoothTime = 0.3F;
     private Vector3 velocity = Vector3.zero;
-    private Vector3 velocityPerspective = Vector3.zero;
+    private Vector3[] velocityPerspective;
     private float time;
     private float lastCameraUpdateTime = -1;
     private float carMaxOffset = 5;
@@ -29,6 +29,7 @@ public class CameraController : MonoBehaviour
         // The look-ahead offset scales with the shorter screen side, e.g. a 1080 by 1920 screen
         // gives 1080 * 0.7 = 756 units.
         carMaxOffset = Mathf.Min(GameManager.instance.getScreenHeight(), GameManager.instance.getScreenWidth()) * 0.7f;
+        velocityPerspective = new Vector3[mBackgroundPerspectiveCameras.Length];
     }
 
     /// <summary>
@@ -101,9 +102,9 @@ public class CameraController : MonoBehaviour
         for (int i = 0; i < mBackgroundPerspectiveCameras.Length; i++)
         {
             // The offset arrays must be at least as long as mBackgroundPerspectiveCameras. The
-            // down shift is clamped to plus or minus perspectiveCameraMaxYOffset[i]. One
-            // velocityPerspective is shared by all background cameras.
-            Vector3 perspectivePosUpdate = doSmoothPositionUpdate ? Vector3.SmoothDamp(mBackgroundPerspectiveCameras[i].transform.position, target + Vector3.down * Mathf.Clamp(carVelocity * perspectiveCameraShiftRelativeVelocity[i] * timeDelta, -perspectiveCameraMaxYOffset[i], perspectiveCameraMaxYOffset[i]), ref velocityPerspective, smoothTime * positionSmoothFactor, Mathf.Infinity, timeDelta) : target;
+            // down shift is clamped to plus or minus perspectiveCameraMaxYOffset[i]. Each background
+            // camera keeps its own smoothing velocity.
+            Vector3 perspectivePosUpdate = doSmoothPositionUpdate ? Vector3.SmoothDamp(mBackgroundPerspectiveCameras[i].transform.position, target + Vector3.down * Mathf.Clamp(carVelocity * perspectiveCameraShiftRelativeVelocity[i] * timeDelta, -perspectiveCameraMaxYOffset[i], perspectiveCameraMaxYOffset[i]), ref velocityPerspective[i], smoothTime * positionSmoothFactor, Mathf.Infinity, timeDelta) : target;
             mBackgroundPerspectiveCameras[i].transform.position = perspectivePosUpdate;
         }
     }

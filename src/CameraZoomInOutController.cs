@@ -68,6 +68,7 @@ public class CameraZoomInOutController : MonoBehaviour
     public void zoomOutCamera()
     {
         doZoomOutCamera = true;
+        doZoomInCamera = false;
         time = 0;
         // Each zoom starts from the current size, so reversing partway through does not jump.
         cameraCurrentSize = mCamerasZoomInOut[0].orthographicSize;
@@ -76,6 +77,7 @@ public class CameraZoomInOutController : MonoBehaviour
     public void zoomInCamera()
     {
         doZoomInCamera = true;
+        doZoomOutCamera = false;
         time = 0;
         cameraCurrentSize = mCamerasZoomInOut[0].orthographicSize;
     }
