@@ -57,19 +57,19 @@ public class CameraController : MonoBehaviour
         // There aren't just two cameras many are there to add background parallax.
         // Calculate the offset in X axis from car so that car is shifted a bit lefy
         // so that you see the road ahead of you.
-        float percM = time / cameraTimeToReachMaxOffset;
+        float percentOfMaxOffset = time / cameraTimeToReachMaxOffset;
         // Offset ramps linearly and caps at carMaxOffset once time reaches
         // cameraTimeToReachMaxOffset; with 0.5 s and 0.25 s elapsed it is half of carMaxOffset.
-        Vector3 target = carPositionOnCollider + (dirCarFacing * Mathf.Lerp(0, carMaxOffset, Mathf.Min(1, percM)));
+        Vector3 target = carPositionOnCollider + (dirCarFacing * Mathf.Lerp(0, carMaxOffset, Mathf.Min(1, percentOfMaxOffset)));
         // Z always comes from the first camera, and Y does too unless followYAxis is set.
         target = new Vector3(target.x, followYAxis ? target.y : mCamerasMovingSameVelocity[0].transform.position.y, mCamerasMovingSameVelocity[0].transform.position.z);
-        Vector3 point1 = mCamerasMovingSameVelocity[0].transform.position;
+        Vector3 cameraPosition = mCamerasMovingSameVelocity[0].transform.position;
         // The first call has no earlier timestamp, so the delta is zero rather than the whole time
         // since startup.
         float timeDelta = lastCameraUpdateTime == -1 ? 0 : Time.time - lastCameraUpdateTime;
         // Maximum camera speed is five times the car's normal velocity, so the camera can catch up
         // but cannot jump.
-        Vector3 smoothedPos = doSmoothPositionUpdate ? Vector3.SmoothDamp(point1, target, ref velocity, smoothTime * positionSmoothFactor, mCarSpawnController.getCarController().velocityNormal * 5, timeDelta) : target;
+        Vector3 smoothedPos = doSmoothPositionUpdate ? Vector3.SmoothDamp(cameraPosition, target, ref velocity, smoothTime * positionSmoothFactor, mCarSpawnController.getCarController().velocityNormal * 5, timeDelta) : target;
 
         // Set the main camera position.
         for (int i = 0; i < mCamerasMovingSameVelocity.Length; i++)

@@ -16,8 +16,8 @@ public class CarFlipEffectController : MonoBehaviour
         mObj.transform.localScale = currentTransform.localScale;
         mObj.transform.rotation = currentTransform.rotation;
 
-        SpriteRenderer mSprite = mObj.GetComponent<SpriteRenderer>();
-        mSprite.sprite = carSprite;
+        SpriteRenderer mSpriteRenderer = mObj.GetComponent<SpriteRenderer>();
+        mSpriteRenderer.sprite = carSprite;
         StartCoroutine(destroy(mObj));
     }
 

@@ -13,13 +13,13 @@ public class FlipImagesHorizontally : MonoBehaviour
     /// </summary>
     public void flipHorizontallySpriteRenderer(GameObject mCarObject)
 	{
-        Vector2 carV = mCarObject.transform.TransformDirection(Vector3.right);
-        Vector3 con = transform.TransformDirection(Vector3.right);
-		float c = Vector2.Angle(carV,con);
+        Vector2 carDirection = mCarObject.transform.TransformDirection(Vector3.right);
+        Vector3 facingDirection = transform.TransformDirection(Vector3.right);
+		float angle = Vector2.Angle(carDirection,facingDirection);
 
 		foreach(SpriteRenderer mSpriteR in mSpriteRenderers)
 		{
-			if(c > 90)
+			if(angle > 90)
 			{
 				// Sprites are never unflipped here, so a flip stays in place.
 				mSpriteR.flipX = true;

@@ -271,7 +271,7 @@ public class LevelData : MonoBehaviour
     {
         // The segment is read before the cursor moves, so the first call after a reset returns
         // entry 0 of pattern 0.
-        PathStateInfo roadObject = getPathStateArrayByIndex(lastPathIndex)[currentIndex];
+        PathStateInfo pathStateInfo = getPathStateArrayByIndex(lastPathIndex)[currentIndex];
         // Wraps the cursor within the current pattern. For example, with the 4-entry LEVEL_7_DATA
         // the index goes 0,1,2,3 and then back to 0.
         currentIndex = (currentIndex + 1) % getPathStateArrayByIndex(lastPathIndex).Length;
@@ -285,7 +285,7 @@ public class LevelData : MonoBehaviour
             lastPathIndex = Random.Range(0, pathStateInfoForLevelList.Count);
         }
 
-        return roadObject;
+        return pathStateInfo;
     }
 
     //Return pattern array based on the input

@@ -77,12 +77,12 @@ public class MeshRenderScript : MonoBehaviour
 
         // u is measured from the last outline point. E.g. with that point at x=2 and a width of
         // 10, a point at x=7 gets u=0.5.
-        Vector2 firstEdgePoint = edgeVertices[vertexCount - 1];
+        Vector2 lastEdgePoint = edgeVertices[vertexCount - 1];
         for (int i = 0; i < vertexCount; i++)
         {
             Vector2 point = edgeVertices[i];
             vertices[i] = new Vector3(point.x, point.y, 0);
-            Vector2 diff = (point - firstEdgePoint);
+            Vector2 diff = (point - lastEdgePoint);
             // v is 1 along the top edge and 0 along the bottom.
             uv[i] = new Vector2(diff.x / width, (i < topPoints.Length) ? 1 : 0);
 

@@ -95,24 +95,24 @@ public class MeshShapeController : MonoBehaviour
     public void drawBottomBuildingLine()
     {
         Vector2[] allPoints = mBottomGroundColliderCreatorScript.getColliderPoints();
-        Vector2[] upperPoints = new Vector2[allPoints.Length];
+        Vector2[] lowerPoints = new Vector2[allPoints.Length];
         for (int i = 0; i < allPoints.Length; i++)
         {
             if (i >= 1)
             {
                 Vector2 dir = (allPoints[i] - allPoints[i - 1]);
                 Vector2 perDir = Quaternion.Euler(0, 0, -90) * dir.normalized;
-                upperPoints[i] = allPoints[i] + perDir * heightBuildingLines * 0.5f;
+                lowerPoints[i] = allPoints[i] + perDir * heightBuildingLines * 0.5f;
             }
             else
             {
                 Vector2 dir = allPoints[i + 1] - allPoints[i];
                 Vector2 perDir = Quaternion.Euler(0, 0, -90) * dir.normalized;
-                upperPoints[i] = allPoints[i] + perDir * heightBuildingLines * 0.5f;
+                lowerPoints[i] = allPoints[i] + perDir * heightBuildingLines * 0.5f;
             }
         }
         mBuildingBottomLineRenderer.setLineRendererWidth(heightBuildingLines);
-        mBuildingBottomLineRenderer.drawBorder(upperPoints);
+        mBuildingBottomLineRenderer.drawBorder(lowerPoints);
     }
 
     /// <summary>
@@ -419,8 +419,8 @@ public class MeshShapeController : MonoBehaviour
 
                 // The tangent is taken from the two neighbouring points, so it is the direction
                 // across the midpoint rather than along one segment.
-                Vector2 tperpendicular = points[midPoint + 1] - points[midPoint - 1];
-                Vector2 perDir = Quaternion.Euler(0, 0, isTopLine ? 90 : -90) * tperpendicular.normalized;
+                Vector2 tangent = points[midPoint + 1] - points[midPoint - 1];
+                Vector2 perDir = Quaternion.Euler(0, 0, isTopLine ? 90 : -90) * tangent.normalized;
 
                 // Obstacles are turned from up to the normal; with isTopLine the normal is the +90
                 // rotation, which is the reverse of the band's -90.
@@ -485,7 +485,7 @@ public class MeshShapeController : MonoBehaviour
         int startIndex = 0;
         Vector2 currPoint = points[startIndex];
         int currRandomConsecutiveObjectCount = Mathf.Max(1, getRandomFrom(maxConsecutiveRoadObejcts, minConsecutiveRoadObejcts));
-        int tempIndex = 0;
+        int objectsInRun = 0;
 
         while (startIndex < (points.Length - 2))
         {
@@ -493,36 +493,36 @@ public class MeshShapeController : MonoBehaviour
             {
                 break;
             }
-            float index = Vector2.Distance(currPoint, points[startIndex + 1]);
+            float walkedDistance = Vector2.Distance(currPoint, points[startIndex + 1]);
             // This loop only advances startIndex until the walked distance reaches currDistance,
             // and it stops two points before the end.
-            for (; index < currDistance && startIndex < (points.Length - 2); startIndex++,
-                index += Vector2.Distance(points[startIndex], points[startIndex + 1]))
+            for (; walkedDistance < currDistance && startIndex < (points.Length - 2); startIndex++,
+                walkedDistance += Vector2.Distance(points[startIndex], points[startIndex + 1]))
             {
 
             }
             // The overshoot past the target is measured back from points[startIndex + 1], so the
             // lerp runs from the far point toward the near one.
-            float lerpValue = (index - currDistance) / Vector2.Distance(points[startIndex], points[startIndex + 1]);
+            float lerpValue = (walkedDistance - currDistance) / Vector2.Distance(points[startIndex], points[startIndex + 1]);
             Vector2 newPoint = Vector2.Lerp(points[startIndex + 1], points[startIndex], lerpValue);
-            if (tempIndex == 0)
+            if (objectsInRun == 0)
             {
                 currDistance = minimumDistance;
             }
-            Vector2 perpendicular = points[startIndex + 1] - points[startIndex];
-            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * perpendicular.normalized;
+            Vector2 tangent = points[startIndex + 1] - points[startIndex];
+            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * tangent.normalized;
             float angleFromUp = Vector2.SignedAngle(Vector3.up, perDir);
 
             PositionInfo pinfo = new PositionInfo(Quaternion.Euler(0, 0, angleFromUp), newPoint);
             renderRoadObjectsOnPath(new PositionInfo[] { pinfo });
             currPoint = newPoint;
 
-            tempIndex += 1;
-            if (tempIndex >= currRandomConsecutiveObjectCount)
+            objectsInRun += 1;
+            if (objectsInRun >= currRandomConsecutiveObjectCount)
             {
                 currRandomConsecutiveObjectCount = Mathf.Max(1, getRandomFrom(maxConsecutiveRoadObejcts, minConsecutiveRoadObejcts));
-                tempIndex = 0;
-                // After a run ends, the next gap is the long one; the tempIndex == 0 check resets
+                objectsInRun = 0;
+                // After a run ends, the next gap is the long one; the objectsInRun == 0 check resets
                 // the gap to minimumDistance once that gap has been placed.
                 currDistance = maxDistance;
             }
@@ -550,8 +550,8 @@ public class MeshShapeController : MonoBehaviour
 
         if (consecutiveRoadObejcts % 2 != 0)
         {
-            Vector2 perpendicular = points[midIndex + 1] - points[midIndex];
-            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * perpendicular.normalized;
+            Vector2 tangent = points[midIndex + 1] - points[midIndex];
+            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * tangent.normalized;
             float angleFromUp = Vector2.SignedAngle(Vector3.up, perDir);
             PositionInfo pinfo = new PositionInfo(Quaternion.Euler(0, 0, angleFromUp), points[midIndex]);
             tPosInfoList.Add(pinfo);
@@ -579,8 +579,8 @@ public class MeshShapeController : MonoBehaviour
             }
             float dist = Vector2.Distance(points[leftIndex], points[leftIndex + 1]);
             Vector2 pointLeft = Vector2.Lerp(points[leftIndex], points[leftIndex + 1], distToTravelLeft / dist);
-            Vector2 tperpendicular = points[leftIndex + 1] - points[leftIndex];
-            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * tperpendicular.normalized;
+            Vector2 tangent = points[leftIndex + 1] - points[leftIndex];
+            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * tangent.normalized;
             float angleFromUp = Vector2.SignedAngle(Vector3.up, perDir);
 
             PositionInfo pinfo = new PositionInfo(Quaternion.Euler(0, 0, angleFromUp), pointLeft);
@@ -613,8 +613,8 @@ public class MeshShapeController : MonoBehaviour
             // Distance is measured backward from rightIndex, so the lerp runs from that point
             // toward the lower-index one.
             Vector2 pointRight = Vector2.Lerp(points[rightIndex], points[rightIndex - 1], distToTravelRight / dist);
-            Vector2 tperpendicular = points[rightIndex] - points[rightIndex - 1];
-            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * tperpendicular.normalized;
+            Vector2 tangent = points[rightIndex] - points[rightIndex - 1];
+            Vector2 perDir = Quaternion.Euler(0, 0, isCurveTop ? 90 : -90) * tangent.normalized;
             float angleFromUp = Vector2.SignedAngle(Vector3.up, perDir);
 
             PositionInfo pinfo = new PositionInfo(Quaternion.Euler(0, 0, angleFromUp), pointRight);
