@@ -33,7 +33,7 @@ public class CarCollisionDetection : MonoBehaviour
             return;
 
         // The blast animation is paused while the car is boosting.
-        blastAnimator.SetBool("pause_anim", mCarSpawnController.getCarController().getCurrentCarState() == CarController.CARSTATE.BOOST ? true : false);
+        blastAnimator.SetBool("pause_anim", mCarSpawnController.getCarController().getCurrentCarState() == CarController.CARSTATE.BOOST);
 
         foreach (SpriteRenderer mR in mObstracleRenderer)
         {

@@ -111,9 +111,9 @@ public class CarController : MonoBehaviour
             if (mCurrentCarState == CARSTATE.STOPPED)
                 mCurrentCarState = CARSTATE.NORMAL;
             // Running the car motion sound
-            if (mCurrentCarState == CARSTATE.NORMAL || mCurrentCarState == CARSTATE.NORMAL)
+            if (mCurrentCarState == CARSTATE.NORMAL)
             {
-                if (mCarAudioSource.clip != mCarMotionAudioClip && mCarAudioSource.clip != mCarMotionAudioClip)
+                if (mCarAudioSource.clip != mCarMotionAudioClip)
                 {
                     mCarAudioSource.clip = mCarMotionAudioClip;
 
@@ -245,7 +245,7 @@ public class CarController : MonoBehaviour
     /// </summary>
     public bool getIsCarAtTop()
     {
-        return transform.localScale.y == 1 ? true : false;
+        return transform.localScale.y == 1;
     }
 
     public void addElementsToArray(Vector2[] pointsTopCollider, Vector2[] pointsBottomCollider, Transform mTransform)
@@ -354,8 +354,7 @@ public class CarController : MonoBehaviour
 
     public RaycastHit2D rayCastToGround(Vector2 point, Vector2 dir)
     {
-        RaycastHit2D result = Physics2D.Raycast(point, dir, Mathf.Infinity, LayerMask.GetMask("path_bottom"));
-        return result;
+        return Physics2D.Raycast(point, dir, Mathf.Infinity, LayerMask.GetMask("path_bottom"));
     }
 
     /// <summary>

@@ -106,14 +106,12 @@ public class MeshRenderScript : MonoBehaviour
     public float getAngle(Vector3 p1, Vector3 p2)
     {
         // Returns degrees in the range -180 to 180.
-        float angle = Mathf.Atan2(p2.y - p1.y, p2.x - p1.x) * 180 / Mathf.PI;
-        return angle;
+        return Mathf.Atan2(p2.y - p1.y, p2.x - p1.x) * 180 / Mathf.PI;
     }
 
     public float getSlope(Vector3 p1, Vector3 p2)
     {
-        float m = (p2.y - p1.y) / (p2.x - p1.x);
-        return m;
+        return (p2.y - p1.y) / (p2.x - p1.x);
     }
 
     public Mesh getMesh()

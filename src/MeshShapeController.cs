@@ -258,8 +258,8 @@ public class MeshShapeController : MonoBehaviour
             mBottomGroundColliderCreatorScript.setVertex(reverseArray(mBottomGroundColliderCreatorScript.getVertex()));
         }
 
-        Vector2[] vertices = mTopColliderCreatorScript.DrawCurve();
-        Vector2[] mVerticesBottom = mBottomGroundColliderCreatorScript.DrawCurve();
+        mTopColliderCreatorScript.DrawCurve();
+        mBottomGroundColliderCreatorScript.DrawCurve();
 
         generateMesh();
 
@@ -425,8 +425,7 @@ public class MeshShapeController : MonoBehaviour
                 // Obstacles are turned from up to the normal; with isTopLine the normal is the +90
                 // rotation, which is the reverse of the band's -90.
                 float angleFromUp = Vector2.SignedAngle(Vector2.up, perDir);
-                Vector2 tpos = points[midPoint];
-                tObstracle.transform.localPosition = tpos;
+                tObstracle.transform.localPosition = points[midPoint];
                 tObstracle.transform.localRotation = Quaternion.Euler(0, 0, angleFromUp);
             }
         }
