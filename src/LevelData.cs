@@ -278,7 +278,7 @@ public class LevelData : MonoBehaviour
 
         // The cursor wrapping to 0 means the pattern has just run out, which is the only point
         // where a new pattern is chosen. A pattern is therefore always played from start to end.
-        if ((currentIndex == 0))
+        if (currentIndex == 0)
         {
             // The int overload of Random.Range excludes its upper bound, so this gives 0 to 9 for
             // the ten patterns. The same pattern can be picked twice in a row.
@@ -294,7 +294,7 @@ public class LevelData : MonoBehaviour
         Debug.Log("Path index " + index);
         // The list is built on first use rather than in Start, so that segment requests arriving
         // before this object starts still find it populated.
-        if ((pathStateInfoForLevelList == null))
+        if (pathStateInfoForLevelList == null)
         {
             pathStateInfoForLevelList = new List<PathStateInfo[]>();
             pathStateInfoForLevelList.Add(LEVEL_1_DATA);

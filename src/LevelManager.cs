@@ -50,12 +50,12 @@ public class LevelManager : MonoBehaviour
             return;
         }
 
-        if ((mCarSpawnController.getCurrentCarInstance() == null))
+        if (mCarSpawnController.getCurrentCarInstance() == null)
         {
             return;
         }
 
-        if ((mCarSpawnController.getCarController() != null))
+        if (mCarSpawnController.getCarController() != null)
         {
             // Score is recalculated from total distance every frame instead of being added to.
             // This means a continue after a rewarded video keeps the distance already driven.
@@ -151,34 +151,34 @@ public class LevelManager : MonoBehaviour
 
     public void onTouchedScreen()
     {
-        if((mCarSpawnController == null))
+        if(mCarSpawnController == null)
         {
             return;
         }
-        if ((mCarSpawnController.getCurrentCarInstance() == null))
+        if (mCarSpawnController.getCurrentCarInstance() == null)
         {
             return;
         }
 
         // Car physics is switched off around the flip and back on afterwards, so the shift does
         // not fight the physics that was active during the move.
-        if ((mCarSpawnController.getCarPhysicsActiveDeactiveController() != null))
+        if (mCarSpawnController.getCarPhysicsActiveDeactiveController() != null)
         {
             mCarSpawnController.getCarPhysicsActiveDeactiveController().deactivateCarPhysics();
         }
 
-        if ((mCarSpawnController.getCarController() != null))
+        if (mCarSpawnController.getCarController() != null)
         {
             mCarSpawnController.getCarController().flipAndShiftCar();
             mAudioManager.playCarFlipAudio();
         }
 
-        if ((mCarSpawnController.getCarPhysicsActiveDeactiveController() != null))
+        if (mCarSpawnController.getCarPhysicsActiveDeactiveController() != null)
         {
             mCarSpawnController.getCarPhysicsActiveDeactiveController().activateCarPhysics();
         }
 
-        if ((mCarSpawnController.getCarPhysicsActiveDeactiveController() != null))
+        if (mCarSpawnController.getCarPhysicsActiveDeactiveController() != null)
         {
             mCarSpawnController.getCarPhysicsActiveDeactiveController().getCarEffectGameObject().SetActive(true);
         }
@@ -192,7 +192,7 @@ public class LevelManager : MonoBehaviour
     IEnumerator disableCarEffect()
     {
         yield return new WaitForSeconds(0.05f);
-        if ((mCarSpawnController.getCarPhysicsActiveDeactiveController() != null))
+        if (mCarSpawnController.getCarPhysicsActiveDeactiveController() != null)
         {
             mCarSpawnController.getCarPhysicsActiveDeactiveController().getCarEffectGameObject().SetActive(false);
         }

@@ -604,7 +604,7 @@ public class MeshShapeController : MonoBehaviour
                 if (rightIndex < 1)
                     break;
             }
-            if ((rightIndex < 1))
+            if (rightIndex < 1)
             {
                 break;
             }
